@@ -495,9 +495,9 @@ namespace Tool
                 double x2 = Lon2 + (Lon3 - Lon2) * rate23; double y2 = Lat2 + (Lat3 - Lat2) * rate23;
                 double x3 = Lon3 + (Lon1 - Lon3) * rate13; double y3 = Lat3 + (Lat1 - Lat3) * rate13;
 
-                // The differences are signed, not absolute, so a negative difference already
-                // passes; the latitude tolerance is ten times the longitude one.
-                if ((x1 - x2) < 0.000001 && (y1 - y2) < 0.00001)
+                // Stops once the first two points nearly meet; the latitude tolerance is ten
+                // times the longitude one.
+                if (Math.Abs(x1 - x2) < 0.000001 && Math.Abs(y1 - y2) < 0.00001)
                 {
                     center[0] = x1; center[1] = y1;
                 }
@@ -610,9 +610,9 @@ namespace Tool
             {
                 //基站的中心点
                 Tool.GIS.Point cpoint = CenterOfPoints(cellList);
-                // With no tower centre, Wi-Fi alone decides: one entry is used directly, more than
-                // two are averaged, and exactly two leave p empty with RType unchanged. A null
-                // macList passes the first branch and then throws on Count, landing in the catch.
+                // With no tower centre, Wi-Fi alone decides: one entry is used directly, two or
+                // more are averaged. A null macList passes the first branch and then throws on
+                // Count, landing in the catch.
                 if (cpoint == null)
                 {
                     if (macList == null)
@@ -623,7 +623,7 @@ namespace Tool
                     {
                         RType = 1; p = macList[0];
                     }
-                    if (macList.Count > 2)
+                    if (macList.Count > 1)
                     {
                         RType = 1; p = CenterOfPoints(macList);
                     }
@@ -735,9 +735,8 @@ namespace Tool
                     if (notfilter.Count == 2)
                     {
                         CenterOfCircle2(ref center, notfilter[0].Lng, notfilter[0].Lat, notfilter[0].Radius, notfilter[1].Lng, notfilter[1].Lat, notfilter[1].Radius);
-                        // This uses the radii of points[0] and points[1], not of the two points
-                        // kept by the filter; the result is never below 50.
-                        R3 = Math.Max(points[0].Radius, points[1].Radius) - Math.Min(points[0].Radius, points[1].Radius);
+                        // The radii of the two points kept by the filter; the result is never below 50.
+                        R3 = Math.Max(notfilter[0].Radius, notfilter[1].Radius) - Math.Min(notfilter[0].Radius, notfilter[1].Radius);
                         R3 = Math.Max(R3 / 2, 50);
                     }
                     else if (notfilter.Count == 3)
@@ -1343,13 +1342,14 @@ namespace Tool
                 }
                 p = new MPoint();
                 // If either field was not found, et or st is still empty and double.Parse throws;
-                // the catch then logs and p stays null, so callers get null rather than a zero
-                // point.
+                // the catch then logs and sets p back to null, so callers get null rather than a
+                // zero point.
                 p.Lng = double.Parse(et);
                 p.Lat = double.Parse(st);
             }
             catch(Exception err)
             {
+                p = null;
                 Common.WriteLog( string.Format("GetGoogleMapLBSWifi(string strR) strR={0} Exception={1}",strR,err.Message),  "GIS");
             }
             return p;

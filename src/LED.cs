@@ -2852,14 +2852,12 @@ namespace Tool
                     {
                         endSend1[i] = endBuf[i - 2];
                     }
-                    // endStr is built but never assigned to strResponse. This case returns an
-                    // empty string.
                     i1 = 5;
                     //校验和
                     endSend1[i1++] = XOR(endBuf, 3);
                     //帧尾
                     endSend1[i1++] = (byte)'&';
-                    string endStr = String.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])endSend1, i1));
+                    strResponse = String.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])endSend1, i1));
 
                     break;
 
