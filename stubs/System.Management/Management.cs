@@ -126,7 +126,6 @@ namespace System.Management
         {
             byte[] mac = nic.GetPhysicalAddress().GetAddressBytes();
             ManagementObject mo = new ManagementObject();
-            mo.values["Description"] = nic.Name;
             mo.values["IPEnabled"] = nic.OperationalStatus == OperationalStatus.Up
                 && nic.GetIPProperties().UnicastAddresses.Any(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
             mo.values["MacAddress"] = mac.Length == 0 ? null : string.Join(":", mac.Select(b => b.ToString("X2")));
