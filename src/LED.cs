@@ -83,6 +83,39 @@ namespace Tool
         }
 
         /// <summary>
+        /// Closes a fixed command whose 9-byte body (from 0x43 to the 4-letter command) is
+        /// already in para.Data[1..9]: appends the CRC of that body, escapes body and CRC as the
+        /// other commands do, so a display id of 0x7D or 0x7E is escaped too, and adds the
+        /// closing 0x7E and ConverLen.
+        /// </summary>
+        static void FixedFrame(Conversion para)
+        {
+            byte[] FixBuf = new byte[11];
+            Array.Copy(para.Data, 1, FixBuf, 0, 9);
+            CreateCrcTable16(0x1021);
+            uint crc = CRC_16(FixBuf, 9);
+            FixBuf[9] = (byte)(crc >> 8);//CRC校验高字节
+            FixBuf[10] = (byte)crc;//CRC校验低字节
+
+            //对数据消息内容进行转义处理
+            int index = 1;
+            for (int i = 0; i < 11; i++)
+            {
+                if (FixBuf[i] == 0x7D || FixBuf[i] == 0x7E)
+                {
+                    para.Data[index++] = 0x7D;
+                    para.Data[index++] = (byte)(FixBuf[i] - 0x7D);//0x7D→7D 00，0x7E→7D 01
+                }
+                else
+                {
+                    para.Data[index++] = FixBuf[i];
+                }
+            }
+            para.Data[index] = 0x7E;
+            para.ConverLen = (ushort)(index + 1);
+        }
+
+        /// <summary>
         /// Builds one escaped frame into para.Data for the selected CmdId and sets para.ConverLen.
         /// The result is a hex string made of a 4-digit length prefix and the frame bytes. An
         /// unknown CmdId leaves ConverLen as the caller set it, so a ConverLen of 0 produces an
@@ -327,9 +360,8 @@ namespace Tool
 
                 case 0x03://modbus查询
 
-                    // A fixed, pre-escaped frame written straight into para.Data. Bytes 10–11 are
-                    // constants sitting where the CRC would be. They are not computed from the
-                    // display id in bytes 4–5, so changing DisplayId leaves them as they are.
+                    // A fixed 9-byte body written straight into para.Data[1..9]; FixedFrame adds
+                    // its CRC, escapes it and closes the frame, as for the other fixed commands.
                     para.Data[0] = 0x7E;
                     para.Data[1] = 0x43;
                     para.Data[2] = 0x00;
@@ -340,12 +372,7 @@ namespace Tool
                     para.Data[7] = 0x4D;
                     para.Data[8] = 0x41;
                     para.Data[9] = 0x54;//'FMAT'
-                    para.Data[10] = 0x6B;//检验可能不对
-                    para.Data[11] = 0x24;
-                    para.Data[12] = 0x7E;
-                    // 13 bytes: two markers plus 11 body bytes. No escaping is applied, so a
-                    // display id byte of 0x7D or 0x7E is sent as is.
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     
                     break;
 
@@ -480,12 +507,7 @@ namespace Tool
                     para.Data[7] = 0x4E;
                     para.Data[8] = 0x44;
                     para.Data[9] = 0x4D;//'ENDM'
-                    // Bytes 10–11 are constant check bytes for this fixed command and are not
-                    // computed from the frame contents.
-                    para.Data[10] = 0xD5;//检验可能不对
-                    para.Data[11] = 0x45;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
                 case 0x06://显示系统时间
@@ -706,10 +728,7 @@ namespace Tool
                     para.Data[7] = 0x4E;
                     para.Data[8] = 0x44;
                     para.Data[9] = 0x41;//'ENDA'
-                    para.Data[10] = 0x14;
-                    para.Data[11] = 0xC9;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
 
@@ -884,10 +903,7 @@ namespace Tool
                     para.Data[7] = 0x41;
                     para.Data[8] = 0x52;
                     para.Data[9] = 0x4B;//'DARK'
-                    para.Data[10] = 0x46;
-                    para.Data[11] = 0xD3;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x0C://读取时间参数
                     para.Data[0] = 0x7E;
@@ -900,10 +916,7 @@ namespace Tool
                     para.Data[7] = 0x49;
                     para.Data[8] = 0x47;
                     para.Data[9] = 0x48;//'LIGH'
-                    para.Data[10] = 0xA6;
-                    para.Data[11] = 0x54;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
 
@@ -1005,10 +1018,7 @@ namespace Tool
                     para.Data[7] = 0x53;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x54;//'RSET'
-                    para.Data[10] = 0x2E;
-                    para.Data[11] = 0xD4;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x0F:
                     // This header has no display-id bytes. Byte 2 is 0x07, yet the CRC covers 8
@@ -1136,10 +1146,7 @@ namespace Tool
                     para.Data[7] = 0x45;
                     para.Data[8] = 0x54;
                     para.Data[9] = 0x54;//'GETT'
-                    para.Data[10] = 0x48;
-                    para.Data[11] = 0xB7;//检验
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
                 case 0x13://获取版本信息
@@ -1153,10 +1160,7 @@ namespace Tool
                     para.Data[7] = 0x45;
                     para.Data[8] = 0x54;
                     para.Data[9] = 0x56;//'GETV'
-                    para.Data[10] = 0x68;
-                    para.Data[11] = 0xF5;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x14:
                     para.Data[0] = 0x7E;
@@ -1169,10 +1173,7 @@ namespace Tool
                     para.Data[7] = 0x4C;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x44;
-                    para.Data[10] = 0xC8;
-                    para.Data[11] = 0x6B;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x15:
                     para.Data[0] = 0x7E;
@@ -1185,10 +1186,7 @@ namespace Tool
                     para.Data[7] = 0x53;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x54;//'RSET'
-                    para.Data[10] = 0x2E;
-                    para.Data[11] = 0xD4;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x16:
                     byte[] ADSCbuffer = new byte[20];
@@ -1477,10 +1475,7 @@ namespace Tool
                     para.Data[7] = 0x4D;
                     para.Data[8] = 0x41;
                     para.Data[9] = 0x54;//'FMAT'
-                    para.Data[10] = 0x6B;//检验可能不对
-                    para.Data[11] = 0x24;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     
                     break;
                 case 0x04://写BLOCK发送
@@ -1612,10 +1607,7 @@ namespace Tool
                     para.Data[7] = 0x4E;
                     para.Data[8] = 0x44;
                     para.Data[9] = 0x4D;//'ENDM'
-                    para.Data[10] = 0xD5;//检验可能不对
-                    para.Data[11] = 0x45;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
 
                     break;
 
@@ -1823,10 +1815,7 @@ namespace Tool
                     para.Data[7] = 0x4E;
                     para.Data[8] = 0x44;
                     para.Data[9] = 0x41;//'ENDA'
-                    para.Data[10] = 0x14;
-                    para.Data[11] = 0xC9;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x0A://系统亮度调整                
 
@@ -1990,10 +1979,7 @@ namespace Tool
                     para.Data[7] = 0x41;
                     para.Data[8] = 0x52;
                     para.Data[9] = 0x4B;//'DARK'
-                    para.Data[10] = 0x46;
-                    para.Data[11] = 0xD3;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x0C://读取时间参数
                     para.Data[0] = 0x7E;
@@ -2006,10 +1992,7 @@ namespace Tool
                     para.Data[7] = 0x49;
                     para.Data[8] = 0x47;
                     para.Data[9] = 0x48;//'LIGH'
-                    para.Data[10] = 0xA6;
-                    para.Data[11] = 0x54;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
 
@@ -2103,10 +2086,7 @@ namespace Tool
                     para.Data[7] = 0x53;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x54;//'RSET'
-                    para.Data[10] = 0x2E;
-                    para.Data[11] = 0xD4;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x0F:
                     byte[] WATtbuffer = new byte[20];
@@ -2231,10 +2211,7 @@ namespace Tool
                     para.Data[7] = 0x45;
                     para.Data[8] = 0x54;
                     para.Data[9] = 0x54;//'GETT'
-                    para.Data[10] = 0x48;
-                    para.Data[11] = 0xB7;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
 
                 case 0x13://获取版本信息
@@ -2248,10 +2225,7 @@ namespace Tool
                     para.Data[7] = 0x45;
                     para.Data[8] = 0x54;
                     para.Data[9] = 0x56;//'GETV'
-                    para.Data[10] = 0x68;
-                    para.Data[11] = 0xF5;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x14:
                     para.Data[0] = 0x7E;
@@ -2264,10 +2238,7 @@ namespace Tool
                     para.Data[7] = 0x4C;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x44;
-                    para.Data[10] = 0xC8;
-                    para.Data[11] = 0x6B;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x15:
                     para.Data[0] = 0x7E;
@@ -2280,10 +2251,7 @@ namespace Tool
                     para.Data[7] = 0x53;
                     para.Data[8] = 0x45;
                     para.Data[9] = 0x54;//'RSET'
-                    para.Data[10] = 0x2E;
-                    para.Data[11] = 0xD4;
-                    para.Data[12] = 0x7E;
-                    para.ConverLen = 0x0D;
+                    FixedFrame(para);
                     break;
                 case 0x16:
                     byte[] ADSCbuffer = new byte[20];
@@ -2345,11 +2313,14 @@ namespace Tool
         /// <summary>
         /// Third-generation builder. Frames are ASCII, wrapped as "$$", then the body, an XOR byte
         /// and '&amp;'. There is no byte escaping. Some commands join two frames with the hex of
-        /// '-', "2D". ContentLen is not capped here.
+        /// '-', "2D". ContentLen is capped at 121, which the one-byte length field can hold.
         /// </summary>
         public static string LED3(Conversion para)
         {
             string strResponse = "";
+
+            //长度字段只有一个字节：内容不超过121字节
+            if (para.ContentLen > 121) para.ContentLen = 121;
 
             switch (para.CmdId)
             {
@@ -2361,7 +2332,7 @@ namespace Tool
                     //发送的内容大小为2倍                     
                     int nContentLen = para.ContentLen * 2;
                     // A single length byte of content plus 13. For example, ContentLen 10 gives
-                    // 33. Above 242 content bytes this wraps.
+                    // 33, and the cap of 121 gives 255.
                     bufStr[2] = (byte)(nContentLen + 13);
                     //卡号
                     byte[] bufCard = Encoding.Default.GetBytes(Encry.getHexStr((int)para.MsgNo, 4));
