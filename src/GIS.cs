@@ -159,12 +159,15 @@ namespace Tool
             Stream stream_stream1 = null;
             try
             {
-                byte[] byte_array1 = new byte[500];
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(strURL);
                 req.Timeout = 5000;
                 HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
                 stream_stream1 = stream_response1.GetResponseStream();
-                Int32 n32_read_bytes = stream_stream1.Read(byte_array1, 0, byte_array1.Length);
+                //读取完整的返回内容
+                MemoryStream ms = new MemoryStream();
+                stream_stream1.CopyTo(ms);
+                byte[] byte_array1 = ms.ToArray();
+                Int32 n32_read_bytes = byte_array1.Length;
                 // Replies from a URL containing "RG.dll" are decoded with the system default code
                 // page, and all others as UTF-8.
                 if (strURL.IndexOf("RG.dll") > 0)
@@ -239,10 +242,12 @@ namespace Tool
                 newStream.Write(RequestData, 0, RequestData.Length);
                 newStream.Close();
               
-                byte[] byte_array1 = new byte[500];
                 HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
                 stream_stream1 = stream_response1.GetResponseStream();
-                Int32 n32_read_bytes = stream_stream1.Read(byte_array1, 0, byte_array1.Length);
+                MemoryStream ms = new MemoryStream();
+                stream_stream1.CopyTo(ms);
+                byte[] byte_array1 = ms.ToArray();
+                Int32 n32_read_bytes = byte_array1.Length;
                 string strR = (System.Text.Encoding.UTF8.GetString(byte_array1, 0, n32_read_bytes));
                 return strR;
 
@@ -611,11 +616,11 @@ namespace Tool
                 //基站的中心点
                 Tool.GIS.Point cpoint = CenterOfPoints(cellList);
                 // With no tower centre, Wi-Fi alone decides: one entry is used directly, two or
-                // more are averaged. A null macList passes the first branch and then throws on
-                // Count, landing in the catch.
+                // more are averaged, and a null or empty macList gives no fix. A null macList
+                // passes the first branch and then throws on Count, landing in the catch.
                 if (cpoint == null)
                 {
-                    if (macList == null)
+                    if (macList == null || macList.Count == 0)
                     {
                         RType = 0; p = null;
                     }
@@ -1079,19 +1084,19 @@ namespace Tool
         private static MPoint GetGDMapLBSWifi(string strURL)
 		{
 			
-            MPoint p=new MPoint();
+            MPoint p=null;
             Stream stream_stream1 = null;
             try
             {
-                byte[] byte_array1 = new byte[500];
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(strURL);
                 req.ContentType = "application/json";
 		        req.Timeout=5000;
                 HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
                 stream_stream1 = stream_response1.GetResponseStream();
-                // A single Read into a 500-byte buffer; a reply longer than that, or one that
-                // arrives in several chunks, is cut short and the location may not be found.
-                Int32 n32_read_bytes = stream_stream1.Read(byte_array1, 0, byte_array1.Length);
+                MemoryStream ms = new MemoryStream();
+                stream_stream1.CopyTo(ms);
+                byte[] byte_array1 = ms.ToArray();
+                Int32 n32_read_bytes = byte_array1.Length;
                 string strR = (System.Text.Encoding.UTF8.GetString(byte_array1, 0, n32_read_bytes));
                 stream_stream1.Close();
                 //高德地图{"status":"1","info":"success","location":"116.107585,40.084671"}
@@ -1107,6 +1112,7 @@ namespace Tool
                     {
                         string location = strR.Substring(iPos, iPos2 - iPos);
                         string[] locs = location.Split(',');
+                        p = new MPoint();
                         p.Lng = double.Parse(locs[0]);
                         p.Lat = double.Parse(locs[1]); 
                         double Lng = 0; double Lat = 0;
@@ -1119,6 +1125,8 @@ namespace Tool
                 }
             }
             catch {
+                //网络或解析出错时没有位置
+                p = null;
                 if (stream_stream1 != null)
                     stream_stream1.Close();
             }

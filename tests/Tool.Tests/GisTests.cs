@@ -91,6 +91,9 @@ namespace Tool.Tests
             Assert.Equal(1, type);
             Assert.Equal(116.3107, p.Lng, 9);
             Assert.Equal(50, p.Radius);
+
+            Assert.Null(GIS.CenterForCellAndWifi(null, new List<GIS.Point>(), ref type));
+            Assert.Equal(0, type);
         }
 
         [Fact]
