@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.IO;
 using System.Text;
+using System.Web;
 
 namespace Tool
 {
@@ -19,7 +20,7 @@ namespace Tool
         /// 发送手机验证码
         /// </summary>
         /// <param name="Mobile">手机号码</param>
-        /// <returns>生成的验证码</returns>
+        /// <returns>生成的验证码；短信未发送成功时为空串</returns>
         public static  string SendSMSCheckCode(string Mobile)
         {
             string strCheckCode = GenVerifyCode(4);
@@ -27,6 +28,11 @@ namespace Tool
             string strSMS = string.Format("【示例商户】尊敬的客户,您的手机验证码:{0}", strCheckCode);
             string strState = SendSMS(Mobile, strSMS);
 
+            //网关未回复success时验证码没有送达
+            if (!strState.StartsWith("success"))
+            {
+                return "";
+            }
             return strCheckCode;
         }
         /// <summary> 
@@ -37,10 +43,11 @@ namespace Tool
         /// <returns>发送状态</returns> 
         public static string SendSMS(string Mobile, string strSMS)
         {
-            string parameters = string.Format("apikey=YOUR_API_KEY&username=YOUR_USERNAME&password=YOUR_PASSWORD&mobile={0}&content={1}", Mobile, strSMS);
+            Encoding gbk = Encoding.GetEncoding("GBK");
+            string parameters = string.Format("apikey=YOUR_API_KEY&username=YOUR_USERNAME&password=YOUR_PASSWORD&mobile={0}&content={1}", HttpUtility.UrlEncode(Mobile, gbk), HttpUtility.UrlEncode(strSMS, gbk));
 
-            byte[] postData = Encoding.GetEncoding("GBK").GetBytes(parameters);
-            string url = PostRequest("http://m.5c.com.cn/api/send/?", postData);
+            byte[] postData = gbk.GetBytes(parameters);
+            string url = PostRequest("https://m.5c.com.cn/api/send/?", postData);
             return url;
         }
 
@@ -62,9 +69,10 @@ namespace Tool
                 webReq.Method = "POST";
                 webReq.ContentType = "application/x-www-form-urlencoded";
                 webReq.ContentLength = bData.Length;
-                Stream sw = webReq.GetRequestStream();
-                sw.Write(bData, 0, bData.Length);
-                sw.Close();
+                using (Stream sw = webReq.GetRequestStream())
+                {
+                    sw.Write(bData, 0, bData.Length);
+                }
             }
             catch (Exception ex)
             {
@@ -80,10 +88,11 @@ namespace Tool
             try
             {
                 webResp = (HttpWebResponse)webReq.GetResponse();
-                StreamReader sr = new System.IO.StreamReader(webResp.GetResponseStream(), Encoding.ASCII);
-                strContent = sr.ReadToEnd();
-                sr.Close();
-                webResp.Close();
+                using (webResp)
+                using (StreamReader sr = new System.IO.StreamReader(webResp.GetResponseStream(), Encoding.ASCII))
+                {
+                    strContent = sr.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {

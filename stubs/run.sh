@@ -10,7 +10,7 @@ run=$(mktemp -d)
 trap 'kill "$server" 2>/dev/null || true; rm -rf "$run"' EXIT
 
 openssl req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=www.googleapis.com \
-    -addext subjectAltName=DNS:www.googleapis.com -addext basicConstraints=critical,CA:TRUE \
+    -addext subjectAltName=DNS:www.googleapis.com,DNS:m.5c.com.cn -addext basicConstraints=critical,CA:TRUE \
     -keyout "$run/key.pem" -out "$run/cert.pem" 2>/dev/null
 # Mono keeps its user certificate store under XDG_CONFIG_HOME.
 export XDG_CONFIG_HOME="$run/config"

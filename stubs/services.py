@@ -1,13 +1,14 @@
 #!/usr/bin/env python3
 """Stand-in for the outside web services that Tool calls, which these machines can't reach:
-the m.5c.com.cn SMS gateway, the reverse geocoder named by the RGService setting, the
+the m.5c.com.cn SMS gateway (HTTPS), the reverse geocoder named by the RGService setting, the
 ditu.google.cn geocoder, the apilocate.amap.com location service, Google geolocation on
 www.googleapis.com (HTTPS), and the older www.google.com /loc/json and /glm/mmap services.
 
 It listens on 127.0.0.1 and serves as the HTTP proxy that Mono's HttpWebRequest uses when
-http_proxy names it (CONNECT www.googleapis.com:443 is answered with TLS under a certificate made
-for that name), and it answers requests made to it directly. It forwards nothing: every answer
-is computed from the request and the data file of known places, towers and access points.
+http_proxy names it (CONNECT to www.googleapis.com:443 or m.5c.com.cn:443 is answered with TLS
+under a certificate made for those names), and it answers requests made to it directly. It
+forwards nothing: every answer is computed from the request and the data file of known places,
+towers and access points.
 Usage: services.py PORT DATA_FILE OUTBOX_FILE CERT_FILE KEY_FILE
 """
 import json
@@ -24,6 +25,7 @@ with open(DATA_FILE, encoding="utf-8") as f:
     DATA = json.load(f)
 LOCK = threading.Lock()
 SMS_IDS = [0]
+TLS_HOSTS = ("www.googleapis.com", "m.5c.com.cn")
 
 
 def distance_m(lng1, lat1, lng2, lat2):
@@ -119,7 +121,7 @@ class Handler(BaseHTTPRequestHandler):
         self.route("POST")
 
     def do_CONNECT(self):
-        if self.path.split(":")[0].lower() != "www.googleapis.com":
+        if self.path.split(":")[0].lower() not in TLS_HOSTS:
             return self.reply("no stand-in for " + self.path, 502)
         self.send_response(200, "Connection Established")
         self.end_headers()
@@ -130,9 +132,11 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile = self.connection.makefile("wb", buffering=0)
         self.close_connection = False
 
-    # SMS gateway: a GBK form; one outbox line per number, "number<TAB>content<TAB>id".
+    # SMS gateway: a url-encoded GBK form; one outbox line per number,
+    # "number<TAB>content<TAB>id<TAB>scheme", the scheme telling whether it came over TLS.
     def sms(self, query, body):
-        form = dict(p.split("=", 1) for p in body.decode("gbk").split("&") if "=" in p)
+        form = {k: v[0] for k, v in parse_qs(body.decode("gbk"), keep_blank_values=True, encoding="gbk").items()}
+        scheme = "https" if isinstance(self.connection, ssl.SSLSocket) else "http"
         numbers = [m for m in form.get("mobile", "").split(",") if m.strip()]
         content = form.get("content", "")
         if not numbers:
@@ -143,7 +147,7 @@ class Handler(BaseHTTPRequestHandler):
             SMS_IDS[0] += 1
             with open(OUTBOX, "a", encoding="utf-8") as out:
                 for number in numbers:
-                    out.write("%s\t%s\t%d\n" % (number.strip(), content, SMS_IDS[0]))
+                    out.write("%s\t%s\t%d\t%s\n" % (number.strip(), content, SMS_IDS[0], scheme))
             return self.reply("success:%d" % SMS_IDS[0])
 
     # RGService geocoder (/tracker.dll): the nearest place within 3 km, then "(" and more.

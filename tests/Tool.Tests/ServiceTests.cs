@@ -24,7 +24,7 @@ namespace Tool.Tests
         {
             string code = SMS.SendSMSCheckCode("13800138000");
             Assert.Matches("^[0-9]{4}$", code);
-            Assert.Contains(Outbox(), l => l.StartsWith("13800138000\t") && l.Contains("验证码:" + code));
+            Assert.Contains(Outbox(), l => l.StartsWith("13800138000\t") && l.Contains("验证码:" + code) && l.EndsWith("\thttps"));
         }
 
         [Fact]
@@ -61,6 +61,8 @@ namespace Tool.Tests
             GIS.MPoint p = GIS.GetGDMapLBSWifi("key", false, "Y246000" + "10830000D355AA" + "10830000D356AA", Wifi);
             Assert.InRange(GIS.GetDistanceM(Lat, Lng, p.Lat, p.Lng), 0, 5);
             Assert.Null(GIS.GetGDMapLBSWifi("key", false, "", ""));
+            // A cell the service does not know: its reply has no location.
+            Assert.Null(GIS.GetGDMapLBSWifi("key", false, "Y146000" + "00010000000100AA", ""));
         }
 
         [Fact]
