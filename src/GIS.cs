@@ -276,7 +276,7 @@ namespace Tool
             BinaryWriter writer = new BinaryWriter(stream, System.Text.Encoding.Default);
             // The request is a binary frame with big-endian fields: short-length-prefixed strings
             // and 4-byte ints. Field order is part of the format.
-            WriteShort(writer, (short)21);
+            WriteShort(writer, 21);
             writer.Write((long)0);
             WriteString(writer, "fr");
             writer.Flush();

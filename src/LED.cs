@@ -140,7 +140,7 @@ namespace Tool
                     // The length field is content plus 41. For example, ContentLen 10 with no time
                     // slots gives 51 = 0x0033, so bytes 1–2 are 00 33. Time slots add to this
                     // further down.
-                    ConBuf[1] = (byte)((((int)para.ContentLen + 41) & 0xFF00) >> 8);
+                    ConBuf[1] = (byte)(((para.ContentLen + 41) & 0xFF00) >> 8);
                     ConBuf[2] = (byte)((uint)(para.ContentLen + 41) & 0xFF);
                     ConBuf[3] = (byte)(((uint)para.DisplayId & 0xFF00)>>8);
                     ConBuf[4] = (byte)((uint)para.DisplayId & 0xFF);//两字节屏号
@@ -154,16 +154,16 @@ namespace Tool
                     ConBuf[12] = 0x00;
                     ConBuf[13] = 0x00;
                     ConBuf[14] = 0x00;
-                    ConBuf[15] = (byte)para.LifeCycle[0];
-                    ConBuf[16] = (byte)para.LifeCycle[1];
-                    ConBuf[17] = (byte)para.LifeCycle[2];
-                    ConBuf[18] = (byte)para.LifeCycle[3];//生存时间,定时的时间(年月日时分，如1403031406)                
+                    ConBuf[15] = para.LifeCycle[0];
+                    ConBuf[16] = para.LifeCycle[1];
+                    ConBuf[17] = para.LifeCycle[2];
+                    ConBuf[18] = para.LifeCycle[3];//生存时间,定时的时间(年月日时分，如1403031406)                
                     // PlayMode 1 puts a 16-bit duration in bytes 19–20. PlayMode 2 puts an 8-bit
                     // count in byte 21. Any other value leaves all three bytes zero.
                     if (para.PlayMode == 0x01)//计时播放
                     {
-                        ConBuf[19] = (byte)(((uint)para.TimeOrCount & 0xFF00) >> 8);
-                        ConBuf[20] = (byte)((uint)para.TimeOrCount & 0xFF);//计时时长
+                        ConBuf[19] = (byte)((para.TimeOrCount & 0xFF00) >> 8);
+                        ConBuf[20] = (byte)(para.TimeOrCount & 0xFF);//计时时长
                         ConBuf[21] = 0x00;
 
                     }
@@ -180,7 +180,7 @@ namespace Tool
 
                     // The slot count is written as one byte. Each slot takes two entries from
                     // para.Timer, so Timer needs at least 2 × TimeAmount entries.
-                    ConBuf[22] = (byte)para.TimeAmount;//时间段数量  16进制值 (最大支持6段时间)
+                    ConBuf[22] = para.TimeAmount;//时间段数量  16进制值 (最大支持6段时间)
                     //2013年10月28日增加
                     if (para.TimeAmount > 0)
                     {
@@ -229,18 +229,18 @@ namespace Tool
                     ConBuf[Index] = (byte)para.StayValue; Index++;
                     //ConBuf[33]~ConBuf[39]动态效果参数
 
-                    ConBuf[Index] = (byte)(para.MoveMode); Index++;//动态效果类别--移动
+                    ConBuf[Index] = para.MoveMode; Index++;//动态效果类别--移动
                     ConBuf[Index] = 0x00; Index++;//动态效果的预留参数
-                    ConBuf[Index] = (byte)(para.MoveSpeed); Index++;//动态速度--移动速度
+                    ConBuf[Index] = para.MoveSpeed; Index++;//动态速度--移动速度
                     ConBuf[Index] = 0x00; Index++;//动画类别保留字段
-                    ConBuf[Index] = (byte)para.StopMode; Index++;//退出方式
+                    ConBuf[Index] = para.StopMode; Index++;//退出方式
                     ConBuf[Index] = 0x01; Index++;//多():媒体播放等级
                     ConBuf[Index] = (byte)((0xFF00 & para.ContentLen) >> 8); Index++;//信息内容字符串的长度高字节
                     ConBuf[Index] = (byte)(0x00FF & para.ContentLen); Index++;//信息内容字符串的长度低字节
                     //多媒体内容串(信息内容字符串部分)                    
                     for (uint n = 0; n < para.ContentLen; n++)
                     {
-                        ConBuf[Index] = (byte)para.pcontent[n]; Index++;
+                        ConBuf[Index] = para.pcontent[n]; Index++;
                     }
 
                     // The table is rebuilt here because CRC_16 reads the static table. Skipping
@@ -382,8 +382,8 @@ namespace Tool
                     blockestr[0] = 0x43;//'cC'
                     // The length field is content plus 36 header bytes. For example, ContentLen 20
                     // gives 56 = 0x0038.
-                    blockestr[1] = (byte)((((int)para.ContentLen + 36) & 0xFF00) >> 8);
-                    blockestr[2] = (byte)(((int)para.ContentLen + 36) & 0xFF);
+                    blockestr[1] = (byte)(((para.ContentLen + 36) & 0xFF00) >> 8);
+                    blockestr[2] = (byte)((para.ContentLen + 36) & 0xFF);
                     blockestr[3] = (byte)((para.DisplayId & 0xff00) >> 8);
                     blockestr[4] = (byte)(para.DisplayId & 0xff);//两字节屏号
                     blockestr[5] = 0x4D;//'M'
@@ -393,7 +393,7 @@ namespace Tool
                     blockestr[9] = para.PlayLv;//媒体播放等级
                     // Byte 10 selects how the life-time fields that follow are filled. Values
                     // other than 0–3 leave them zero from the allocation.
-                    blockestr[10] = (byte)para.StopMode;//留作定时开关屏用，本案例0x00
+                    blockestr[10] = para.StopMode;//留作定时开关屏用，本案例0x00
                     //本案例PlayMode== 0x00未调用该函数,不识反解析需赋值
                     if (blockestr[10] == 0x00)
                     {
@@ -418,10 +418,10 @@ namespace Tool
                     else if (blockestr[10] == 0x02)
                     {
                         //生存计时器                        
-                        blockestr[11] = (byte)(0);
-                        blockestr[12] = (byte)(0);
-                        blockestr[13] = (byte)(0);
-                        blockestr[14] = (byte)(0);
+                        blockestr[11] = 0;
+                        blockestr[12] = 0;
+                        blockestr[13] = 0;
+                        blockestr[14] = 0;
                         // Bytes 15–16 hold a 16-bit TimeOrCount in big-endian order.
                         blockestr[15] = (byte)(para.TimeOrCount >> 8);
                         blockestr[16] = (byte)(para.TimeOrCount & 0xff);
@@ -447,7 +447,7 @@ namespace Tool
                     Index = 36;
                     for (uint n = 0; n < para.ContentLen; n++, Index++)//包括了分隔符
                     {
-                        blockestr[Index] = (byte)para.pcontent[n];
+                        blockestr[Index] = para.pcontent[n];
                     }
 
                     CreateCrcTable16(0x1021);
@@ -844,10 +844,10 @@ namespace Tool
                         BrightBuf[20] = (byte)(para.BriData[5]);
                         BrightBuf[21] = (byte)(para.BriData[6]);
                         BrightBuf[22] = (byte)(para.BriData[7]);
-                        BrightBuf[23] = (byte)(0x00);
-                        BrightBuf[24] = (byte)(0x00);
-                        BrightBuf[25] = (byte)(0x00);
-                        BrightBuf[26] = (byte)(0x00);
+                        BrightBuf[23] = 0x00;
+                        BrightBuf[24] = 0x00;
+                        BrightBuf[25] = 0x00;
+                        BrightBuf[26] = 0x00;
                         BrightBuf[27] = 0x00;
                         BrightBuf[28] = 0x00;
                         BrightBuf[29] = 0x00;
@@ -926,8 +926,8 @@ namespace Tool
                     htimebuf[0] = 0x43;//'cC'
                     // The length field is content plus 25 header bytes. For example, ContentLen 4
                     // gives 29 = 0x001D.
-                    htimebuf[1] = (byte)((((int)para.ContentLen + 25) & 0xFF00) >> 8);
-                    htimebuf[2] = (byte)(((int)para.ContentLen + 25) & 0xFF);
+                    htimebuf[1] = (byte)(((para.ContentLen + 25) & 0xFF00) >> 8);
+                    htimebuf[2] = (byte)((para.ContentLen + 25) & 0xFF);
                     htimebuf[3] = (byte)((para.DisplayId & 0xff00) >> 8);
                     htimebuf[4] = (byte)(para.DisplayId & 0xff);//两字节屏号
                     htimebuf[5] = 0x53;//'S'
@@ -949,20 +949,20 @@ namespace Tool
                     // Only the low byte of StayValue is sent here. The other commands send it as
                     // two bytes.
                     htimebuf[19] = (byte)para.StayValue;//停留时间 h11-12 3h  h13--
-                    htimebuf[20] = (byte)para.MoveMode;//动态效果类别-左移
+                    htimebuf[20] = para.MoveMode;//动态效果类别-左移
 
-                    htimebuf[21] = (byte)para.MoveSpeed;//动态速度-5-5速度
-                    htimebuf[22] = (byte)para.StopMode; //媒体播放等级
+                    htimebuf[21] = para.MoveSpeed;//动态速度-5-5速度
+                    htimebuf[22] = para.StopMode; //媒体播放等级
 
-                    htimebuf[23] = (byte)((((int)para.ContentLen) & 0xFF00) >> 8);
-                    htimebuf[24] = (byte)(((int)para.ContentLen) & 0xFF);
+                    htimebuf[23] = (byte)((para.ContentLen & 0xFF00) >> 8);
+                    htimebuf[24] = (byte)(para.ContentLen & 0xFF);
 
                     uint hindex = 25;
                     // htimebuf is 300 bytes and ContentLen is capped at 240, so the content ends
                     // at index 265 and the CRC at 266–267.
                     for (int i = 0; i < para.ContentLen; i++)
                     {
-                        htimebuf[hindex] = (byte)para.pcontent[i];
+                        htimebuf[hindex] = para.pcontent[i];
                         hindex++;
                     }
 
@@ -1249,7 +1249,7 @@ namespace Tool
             {
                 // A 4-digit hex byte count followed by the frame bytes in hex. For example, a
                 // 13-byte frame starts with "000D".
-                strResponse = Encry.getHexStr((int)para.ConverLen, 4) + Encry.getHexStr(para.Data, (int)para.ConverLen);
+                strResponse = Encry.getHexStr(para.ConverLen, 4) + Encry.getHexStr(para.Data, para.ConverLen);
             }
             return strResponse;
 
@@ -1271,7 +1271,7 @@ namespace Tool
                 case 0x01://发送文本案例
                     byte[] ConBuf = new byte[800];
                     ConBuf[0] = 0x43;//'cC'
-                    ConBuf[1] = (byte)((((int)para.ContentLen + 41) & 0xFF00) >> 8);
+                    ConBuf[1] = (byte)(((para.ContentLen + 41) & 0xFF00) >> 8);
                     ConBuf[2] = (byte)(((uint)para.ContentLen + 41) & 0xFF);
                     ConBuf[3] = (byte)(((uint)para.DisplayId & 0xFF00)>>8);
                     ConBuf[4] = (byte)((uint)para.DisplayId & 0xFF);//两字节屏号
@@ -1285,14 +1285,14 @@ namespace Tool
                     ConBuf[12] = 0x00;
                     ConBuf[13] = 0x00;
                     ConBuf[14] = 0x00;
-                    ConBuf[15] = (byte)para.LifeCycle[0];
-                    ConBuf[16] = (byte)para.LifeCycle[1];
-                    ConBuf[17] = (byte)para.LifeCycle[2];
-                    ConBuf[18] = (byte)para.LifeCycle[3];//生存时间,定时的时间(年月日时分，如1403031406)                
+                    ConBuf[15] = para.LifeCycle[0];
+                    ConBuf[16] = para.LifeCycle[1];
+                    ConBuf[17] = para.LifeCycle[2];
+                    ConBuf[18] = para.LifeCycle[3];//生存时间,定时的时间(年月日时分，如1403031406)                
                     if (para.PlayMode == 0x01)//计时播放
                     {
-                        ConBuf[19] = (byte)(((uint)para.TimeOrCount & 0xFF00) >> 8);
-                        ConBuf[20] = (byte)((uint)para.TimeOrCount & 0xFF);//计时时长
+                        ConBuf[19] = (byte)((para.TimeOrCount & 0xFF00) >> 8);
+                        ConBuf[20] = (byte)(para.TimeOrCount & 0xFF);//计时时长
                         ConBuf[21] = 0x00;
 
                     }
@@ -1307,7 +1307,7 @@ namespace Tool
                         ConBuf[21] = 0x00;
                     }
 
-                    ConBuf[22] = (byte)para.TimeAmount;//时间段数量  16进制值 (最大支持6段时间)
+                    ConBuf[22] = para.TimeAmount;//时间段数量  16进制值 (最大支持6段时间)
                     //2013年10月28日增加
                     if (para.TimeAmount > 0)
                     {
@@ -1349,11 +1349,11 @@ namespace Tool
                     ConBuf[Index] = (byte)para.StayValue; Index++;
                     //ConBuf[33]~ConBuf[39]动态效果参数
 
-                    ConBuf[Index] = (byte)(para.MoveMode); Index++;//动态效果类别--移动
+                    ConBuf[Index] = para.MoveMode; Index++;//动态效果类别--移动
                     ConBuf[Index] = 0x00; Index++;//动态效果的预留参数
-                    ConBuf[Index] = (byte)(para.MoveSpeed); Index++;//动态速度--移动速度
+                    ConBuf[Index] = para.MoveSpeed; Index++;//动态速度--移动速度
                     ConBuf[Index] = 0x00; Index++;//动画类别保留字段
-                    ConBuf[Index] = (byte)para.StopMode; Index++;//退出方式
+                    ConBuf[Index] = para.StopMode; Index++;//退出方式
                     ConBuf[Index] = 0x01; Index++;//多():媒体播放等级
                     ConBuf[Index] = (byte)((0xFF00 & para.ContentLen) >> 8); Index++;//信息内容字符串的长度高字节
                     ConBuf[Index] = (byte)(0x00FF & para.ContentLen); Index++;//信息内容字符串的长度低字节
@@ -1481,8 +1481,8 @@ namespace Tool
                 case 0x04://写BLOCK发送
                     byte[] blockestr = new byte[800];
                     blockestr[0] = 0x43;//'cC'
-                    blockestr[1] = (byte)((((int)para.ContentLen + 36) & 0xFF00) >> 8);
-                    blockestr[2] = (byte)(((int)para.ContentLen + 36) & 0xFF);
+                    blockestr[1] = (byte)(((para.ContentLen + 36) & 0xFF00) >> 8);
+                    blockestr[2] = (byte)((para.ContentLen + 36) & 0xFF);
                     blockestr[3] = (byte)((para.DisplayId & 0xff00) >> 8);
                     blockestr[4] = (byte)(para.DisplayId & 0xff);//两字节屏号
                     blockestr[5] = 0x4D;//'M'
@@ -1490,7 +1490,7 @@ namespace Tool
                     blockestr[7] = 0x53;//'S'
                     blockestr[8] = 0x53;//'S'
                     blockestr[9] = para.PlayLv;//媒体播放等级
-                    blockestr[10] = (byte)para.StopMode;//留作定时开关屏用，本案例0x00
+                    blockestr[10] = para.StopMode;//留作定时开关屏用，本案例0x00
                     //本案例PlayMode== 0x00未调用该函数,不识反解析需赋值
                     if (blockestr[10] == 0x00)
                     {
@@ -1513,10 +1513,10 @@ namespace Tool
                     else if (blockestr[10] == 0x02)
                     {
                         //生存计时器                        
-                        blockestr[11] = (byte)(0);
-                        blockestr[12] = (byte)(0);
-                        blockestr[13] = (byte)(0);
-                        blockestr[14] = (byte)(0);
+                        blockestr[11] = 0;
+                        blockestr[12] = 0;
+                        blockestr[13] = 0;
+                        blockestr[14] = 0;
                         blockestr[15] = (byte)(para.TimeOrCount >> 8);
                         blockestr[16] = (byte)(para.TimeOrCount & 0xff);
                     }
@@ -1545,7 +1545,7 @@ namespace Tool
                     Index = 36;
                     for (uint n = 0; n < para.ContentLen; n++, Index++)//包括了分隔符
                     {
-                        blockestr[Index] = (byte)para.pcontent[n];
+                        blockestr[Index] = para.pcontent[n];
                     }
 
                     CreateCrcTable16(0x1021);
@@ -1920,10 +1920,10 @@ namespace Tool
                         BrightBuf[20] = (byte)(para.BriData[5]);
                         BrightBuf[21] = (byte)(para.BriData[6]);
                         BrightBuf[22] = (byte)(para.BriData[7]);
-                        BrightBuf[23] = (byte)(0x00);
-                        BrightBuf[24] = (byte)(0x00);
-                        BrightBuf[25] = (byte)(0x00);
-                        BrightBuf[26] = (byte)(0x00);
+                        BrightBuf[23] = 0x00;
+                        BrightBuf[24] = 0x00;
+                        BrightBuf[25] = 0x00;
+                        BrightBuf[26] = 0x00;
                         BrightBuf[27] = 0x00;
                         BrightBuf[28] = 0x00;
                         BrightBuf[29] = 0x00;
@@ -2000,8 +2000,8 @@ namespace Tool
                     byte[] htimebuf = new byte[300];
                     //暂时只建单媒体信息--屏参设置包不考虑屏参设置（不涉及）
                     htimebuf[0] = 0x43;//'cC'
-                    htimebuf[1] = (byte)((((int)para.ContentLen + 25) & 0xFF00) >> 8);
-                    htimebuf[2] = (byte)(((int)para.ContentLen + 25) & 0xFF);
+                    htimebuf[1] = (byte)(((para.ContentLen + 25) & 0xFF00) >> 8);
+                    htimebuf[2] = (byte)((para.ContentLen + 25) & 0xFF);
                     htimebuf[3] = (byte)((para.DisplayId & 0xff00) >> 8);
                     htimebuf[4] = (byte)(para.DisplayId & 0xff);//两字节屏号
                     htimebuf[5] = 0x53;//'S'
@@ -2021,18 +2021,18 @@ namespace Tool
 
                     htimebuf[18] = (byte)(para.PlayMode == 1 ? 0x01 : 0x00);//播放时间为1 表示全屏显示（1.0.0.2）
                     htimebuf[19] = (byte)para.StayValue;//停留时间 h11-12 3h  h13--
-                    htimebuf[20] = (byte)para.MoveMode;//动态效果类别-左移
+                    htimebuf[20] = para.MoveMode;//动态效果类别-左移
 
-                    htimebuf[21] = (byte)para.MoveSpeed;//动态速度-5-5速度
-                    htimebuf[22] = (byte)para.StopMode; //媒体播放等级
+                    htimebuf[21] = para.MoveSpeed;//动态速度-5-5速度
+                    htimebuf[22] = para.StopMode; //媒体播放等级
 
-                    htimebuf[23] = (byte)((((int)para.ContentLen) & 0xFF00) >> 8);
-                    htimebuf[24] = (byte)(((int)para.ContentLen) & 0xFF);
+                    htimebuf[23] = (byte)((para.ContentLen & 0xFF00) >> 8);
+                    htimebuf[24] = (byte)(para.ContentLen & 0xFF);
 
                     uint hindex = 25;
                     for (int i = 0; i < para.ContentLen; i++)
                     {
-                        htimebuf[hindex] = (byte)para.pcontent[i];
+                        htimebuf[hindex] = para.pcontent[i];
                         hindex++;
                     }
 
@@ -2306,7 +2306,7 @@ namespace Tool
             }
             if (para.ConverLen > 0)
             {
-                strResponse = Encry.getHexStr((int)para.ConverLen, 4) + Encry.getHexStr(para.Data, (int)para.ConverLen);
+                strResponse = Encry.getHexStr(para.ConverLen, 4) + Encry.getHexStr(para.Data, para.ConverLen);
             }
             return strResponse;
         }
@@ -2335,7 +2335,7 @@ namespace Tool
                     // 33, and the cap of 121 gives 255.
                     bufStr[2] = (byte)(nContentLen + 13);
                     //卡号
-                    byte[] bufCard = Encoding.Default.GetBytes(Encry.getHexStr((int)para.MsgNo, 4));
+                    byte[] bufCard = Encoding.Default.GetBytes(Encry.getHexStr(para.MsgNo, 4));
                     bufStr[3] = bufCard[0];
                     bufStr[4] = bufCard[1];
                     bufStr[5] = bufCard[2];
@@ -2344,7 +2344,7 @@ namespace Tool
                     bufStr[7] = (byte)'2';
 
                     //插入内容                    
-                    byte[] bufContent = Encoding.Default.GetBytes((Encry.getHexStr((byte[])para.pcontent, (int)para.ContentLen)));
+                    byte[] bufContent = Encoding.Default.GetBytes((Encry.getHexStr(para.pcontent, para.ContentLen)));
                     for (int n = 0; n < nContentLen; n++)
                     {
                         bufStr[n + 8] = bufContent[n];
@@ -2373,13 +2373,13 @@ namespace Tool
                     //帧尾
                     sendBuff1[k++] = (byte)'&';
                     // The 4-digit hex length counts the "$$", the body, the checksum and the '&'.
-                    string str1 = string.Format("{0}{1}", Encry.getHexStr(k, 4), Encry.getHexStr((byte[])sendBuff1, k));
+                    string str1 = string.Format("{0}{1}", Encry.getHexStr(k, 4), Encry.getHexStr(sendBuff1, k));
 
                     //信息附加信息帧
                     bufStr = new byte[800];
                     bufStr[0] = (byte)'P';
                     bufStr[1] = (byte)' ';
-                    bufCard = Encoding.Default.GetBytes(Encry.getHexStr((int)para.MsgNo, 4));
+                    bufCard = Encoding.Default.GetBytes(Encry.getHexStr(para.MsgNo, 4));
                     bufStr[2] = bufCard[0];
                     bufStr[3] = bufCard[1];
                     bufStr[4] = bufCard[2];
@@ -2484,7 +2484,7 @@ namespace Tool
                     sendBuff2[k++] = XOR(bufStr, pos + 1);
                     //帧尾
                     sendBuff2[k++] = (byte)'&';
-                    string str2 = string.Format("{0}{1}", Encry.getHexStr(k, 4), Encry.getHexStr((byte[])sendBuff2, k));
+                    string str2 = string.Format("{0}{1}", Encry.getHexStr(k, 4), Encry.getHexStr(sendBuff2, k));
 
                     // The two frames' hex strings are joined with "2D".
                     strResponse = string.Format("{0}2D{1}", str1, str2);
@@ -2498,7 +2498,7 @@ namespace Tool
                     // 14 is the total frame length, "$$" through '&' included.
                     delBuff1[3] = 14;
                     //卡号
-                    byte[] cardBuff = Encoding.Default.GetBytes(Encry.getHexStr((int)para.MsgNo, 4));
+                    byte[] cardBuff = Encoding.Default.GetBytes(Encry.getHexStr(para.MsgNo, 4));
                     delBuff1[4] = cardBuff[0];
                     delBuff1[5] = cardBuff[1];
                     delBuff1[6] = cardBuff[2];
@@ -2546,7 +2546,7 @@ namespace Tool
                     int BlockContentLen = para.ContentLen * 2;
                     blockBuf[2] = (byte)(BlockContentLen + 13);
                     //卡号 110
-                    byte[] blockCard = Encoding.Default.GetBytes(Encry.getHexStr((int)10, 4));
+                    byte[] blockCard = Encoding.Default.GetBytes(Encry.getHexStr(10, 4));
                     blockBuf[3] = blockCard[0];
                     blockBuf[4] = blockCard[1];
                     blockBuf[5] = blockCard[2];
@@ -2555,7 +2555,7 @@ namespace Tool
                     blockBuf[7] = (byte)'1';
                     //插入内容
 
-                    byte[] blockContent = Encoding.Default.GetBytes((Encry.getHexStr((byte[])para.pcontent, (int)para.ContentLen)));
+                    byte[] blockContent = Encoding.Default.GetBytes((Encry.getHexStr(para.pcontent, para.ContentLen)));
                     for (int n = 0; n < BlockContentLen; n++)
                     {
                         blockBuf[n + 8] = blockContent[n];
@@ -2578,14 +2578,14 @@ namespace Tool
                     blockSend1[i1++] = XOR(blockBuf, nLen21);
                     //帧尾
                     blockSend1[i1++] = (byte)'&';
-                    string blockStr1 = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])blockSend1, i1));
+                    string blockStr1 = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr(blockSend1, i1));
 
 
                     //信息附加信息帧
                     blockBuf = new byte[800];
                     blockBuf[0] = (byte)'P';
                     blockBuf[1] = (byte)' ';
-                    blockCard = Encoding.Default.GetBytes(Encry.getHexStr((int)10, 4));
+                    blockCard = Encoding.Default.GetBytes(Encry.getHexStr(10, 4));
                     blockBuf[2] = blockCard[0];
                     blockBuf[3] = blockCard[1];
                     blockBuf[4] = blockCard[2];
@@ -2629,8 +2629,8 @@ namespace Tool
                     blockBuf[23] = (byte)',';
                     blockBuf[24] = Encoding.Default.GetBytes(string.Format("{0:x}", (para.StayValue)))[0];
 
-                    blockBuf[25] = (byte)0;
-                    blockBuf[26] = (byte)0;
+                    blockBuf[25] = 0;
+                    blockBuf[26] = 0;
                     byte[] blockSend2 = new byte[800];
                     //帧头
                     blockSend2[0] = (byte)'$';
@@ -2648,7 +2648,7 @@ namespace Tool
                     blockSend2[i1++] = XOR(blockBuf, 28);
                     //帧尾
                     blockSend2[i1++] = (byte)'&';
-                    string blockStr2 = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])blockSend2, i1));
+                    string blockStr2 = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr(blockSend2, i1));
 
                     strResponse = string.Format("{0}2D{1}", blockStr1, blockStr2);
                     break;
@@ -2656,7 +2656,7 @@ namespace Tool
                     byte[] blockBuf2 = new byte[800];
                     blockBuf2[0] = (byte)'P';
                     blockBuf2[1] = (byte)' ';
-                    byte[] end4card = Encoding.Default.GetBytes(Encry.getHexStr((int)10, 4));
+                    byte[] end4card = Encoding.Default.GetBytes(Encry.getHexStr(10, 4));
                     blockBuf2[2] = end4card[0];
                     blockBuf2[3] = end4card[1];
                     blockBuf2[4] = end4card[2];
@@ -2681,7 +2681,7 @@ namespace Tool
                     blockBuf2[15] = (byte)',';
                     blockBuf2[16] = Encoding.Default.GetBytes(string.Format("{0:x}", (1)))[0];
 
-                    blockBuf2[17] = (byte)0;
+                    blockBuf2[17] = 0;
                     byte[] endSend2 = new byte[800];
 
                     //帧头
@@ -2702,7 +2702,7 @@ namespace Tool
                     //帧尾
                     endSend2[i1++] = (byte)'&';
 
-                    strResponse = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])endSend2, i1));
+                    strResponse = string.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr(endSend2, i1));
                     break;
                 case 0x06://三代协议开启屏体显示时间
 
@@ -2780,7 +2780,7 @@ namespace Tool
                     alarmSend1[i2++] = XOR(alarmBuf, alarmContentLen + 9);
                     //帧尾
                     alarmSend1[i2++] = (byte)'&';
-                    string alarmStr1 = string.Format("{0}{1}", Encry.getHexStr(i2, 4), Encry.getHexStr((byte[])alarmSend1, i2));
+                    string alarmStr1 = string.Format("{0}{1}", Encry.getHexStr(i2, 4), Encry.getHexStr(alarmSend1, i2));
 
                     //信息附加信息帧
                     alarmBuf = new byte[10];
@@ -2803,7 +2803,7 @@ namespace Tool
                     alarmSend2[i2++] = XOR(alarmBuf, 3);
                     //帧尾
                     alarmSend2[i2++] = (byte)'&';
-                    string alarmStr2 = string.Format("{0}{1}", Encry.getHexStr(i2, 4), Encry.getHexStr((byte[])alarmSend2, i2));
+                    string alarmStr2 = string.Format("{0}{1}", Encry.getHexStr(i2, 4), Encry.getHexStr(alarmSend2, i2));
 
                     strResponse = string.Format("{0}2D{1}", alarmStr1, alarmStr2);
 
@@ -2828,7 +2828,7 @@ namespace Tool
                     endSend1[i1++] = XOR(endBuf, 3);
                     //帧尾
                     endSend1[i1++] = (byte)'&';
-                    strResponse = String.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr((byte[])endSend1, i1));
+                    strResponse = String.Format("{0}{1}", Encry.getHexStr(i1, 4), Encry.getHexStr(endSend1, i1));
 
                     break;
 
