@@ -112,8 +112,7 @@ namespace Tool
             try
             {
                 //获取地址
-                string addr = getAddr(dblLon.ToString(), dblLat.ToString());
-                return addr;
+                return getAddr(dblLon.ToString(), dblLat.ToString());
             }
             catch
             { return ""; }
@@ -156,27 +155,26 @@ namespace Tool
         private static string GetAddrFromWeb(string strURL)
         {
             string strBack = "";
-            Stream stream_stream1 = null;
+            Stream stream = null;
             try
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(strURL);
                 req.Timeout = 5000;
-                HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
-                stream_stream1 = stream_response1.GetResponseStream();
+                HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+                stream = response.GetResponseStream();
                 //读取完整的返回内容
                 MemoryStream ms = new MemoryStream();
-                stream_stream1.CopyTo(ms);
-                byte[] byte_array1 = ms.ToArray();
-                Int32 n32_read_bytes = byte_array1.Length;
+                stream.CopyTo(ms);
+                byte[] bytes = ms.ToArray();
                 // Replies from a URL containing "RG.dll" are decoded with the system default code
                 // page, and all others as UTF-8.
                 if (strURL.IndexOf("RG.dll") > 0)
                 {
-                    strBack = System.Text.Encoding.Default.GetString(byte_array1, 0, n32_read_bytes);
+                    strBack = System.Text.Encoding.Default.GetString(bytes);
                 }
                 else
                 {
-                    string strTemp = (System.Text.Encoding.UTF8.GetString(byte_array1, 0, n32_read_bytes));
+                    string strTemp = System.Text.Encoding.UTF8.GetString(bytes);
                     if (strURL.IndexOf("google") > 0)
                     {
                         int iPos = strTemp.IndexOf("address\": \"") + 11;
@@ -204,8 +202,8 @@ namespace Tool
             }
             finally
             {
-                if (stream_stream1 != null)
-                    stream_stream1.Close();
+                if (stream != null)
+                    stream.Close();
             }
             return strBack;
         }
@@ -213,7 +211,7 @@ namespace Tool
         public static string CellIDtoGPS(string strCellID, string strLAC, string IncludAddress)
         {
             string strURL = "http://www.google.com/loc/json";
-            Stream stream_stream1 = null;
+            Stream stream = null;
             try
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(new Uri(strURL));
@@ -242,22 +240,20 @@ namespace Tool
                 newStream.Write(RequestData, 0, RequestData.Length);
                 newStream.Close();
               
-                HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
-                stream_stream1 = stream_response1.GetResponseStream();
+                HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+                stream = response.GetResponseStream();
                 MemoryStream ms = new MemoryStream();
-                stream_stream1.CopyTo(ms);
-                byte[] byte_array1 = ms.ToArray();
-                Int32 n32_read_bytes = byte_array1.Length;
-                string strR = (System.Text.Encoding.UTF8.GetString(byte_array1, 0, n32_read_bytes));
-                return strR;
+                stream.CopyTo(ms);
+                byte[] bytes = ms.ToArray();
+                return System.Text.Encoding.UTF8.GetString(bytes);
 
             }
             catch (Exception err)
             { return ""; }
             finally
             {
-                if (stream_stream1 != null)
-                    stream_stream1.Close();
+                if (stream != null)
+                    stream.Close();
             }
         }
         /// <summary>
@@ -549,7 +545,7 @@ namespace Tool
                     minDistance = d3;
                     Fi = 0;
                 }
-                bool yes = false;
+                bool drop = false;
                 switch (Fi)
                 {
                     case 0:
@@ -557,36 +553,36 @@ namespace Tool
                         // two circles.
                         if (d1 > (p0.Radius + p1.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         else if (d2 > (p0.Radius + p2.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         break;
                     case 1:
                         if (d3 > (p1.Radius + p2.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         else if (d1 > (p0.Radius + p1.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         break;
                     case 2:
                         if (d2 > (p0.Radius + p2.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         else if (d3 > (p1.Radius + p2.Radius))
                         {
-                            yes = true;
+                            drop = true;
                         }
                         break;
                 }
                 List<Tool.GIS.Point> result = new List<Point>();
-                if (yes)
+                if (drop)
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
@@ -805,8 +801,7 @@ namespace Tool
             }
             // The point is cast to float, as PointF holds single precision (about 7 significant
             // digits).
-            bool bRet = Contains(oEFP.arrayPoints, new PointF((float)Lon, (float)Lat));
-            return bRet;
+            return Contains(oEFP.arrayPoints, new PointF((float)Lon, (float)Lat));
         }
    
         #endregion
@@ -830,7 +825,7 @@ namespace Tool
             string LinkCell = "";//连接的基站
             string NearCell = "";//周边的基站
             string Wifi = "";//当前的wifi的MAC地址
-            bool ChongFu = false;
+            bool CellParsed = false;
             string url = "";
 
             try
@@ -839,14 +834,14 @@ namespace Tool
                 // shorter is ignored.
                 if(CellInfo.Length>14)
                 {
-                        ChongFu= FormatGDCellInfo(CellInfo, ref LinkCell,ref NearCell);
+                        CellParsed= FormatGDCellInfo(CellInfo, ref LinkCell,ref NearCell);
                 }
                 if(WifiInfo.Length>14)
-                { Wifi = FromatGDWifiInfo(WifiInfo); }
+                { Wifi = FormatGDWifiInfo(WifiInfo); }
    
                 // A request is sent only if the cell string parsed without error or at least one
                 // Wi-Fi entry was formatted.
-                if (ChongFu || Wifi.Length>0)
+                if (CellParsed || Wifi.Length>0)
                 {
                     string CDMA = "0";
                     if (isCDMA)
@@ -1027,7 +1022,7 @@ namespace Tool
         //MAC地址:c4 10 06 5f fb 25用两个:隔开
         //110004f57be4ac1065ffb252c0->11 0004f57be4ac1065ffb252c0
         //c010065ffb252c0->0c 10065ffb252c0
-        private static string FromatGDWifiInfo(string WifiInfo)
+        private static string FormatGDWifiInfo(string WifiInfo)
         {
             string result = "";
             try
@@ -1036,8 +1031,8 @@ namespace Tool
                 // number of access points.
                 string s = WifiInfo.Substring(1);
                 byte[] bytes = ConvertHelper.HexStringToByteArray2(s);
-                int jzgs = bytes[0];  //wifi的个数
-                if (jzgs == 0)
+                int wifiCount = bytes[0];  //wifi的个数
+                if (wifiCount == 0)
                 {
                     return result;
                 }
@@ -1046,7 +1041,7 @@ namespace Tool
                 int beginb;
                 byte ss;
                 string mac;
-                for (int i = 0; i < jzgs; i++)
+                for (int i = 0; i < wifiCount; i++)
                 {
                     // setb counts hex characters and beginb counts bytes for the same record (14
                     // characters = 7 bytes); the MAC text is read from s at setb+2, after the
@@ -1085,20 +1080,19 @@ namespace Tool
 		{
 			
             MPoint p=null;
-            Stream stream_stream1 = null;
+            Stream stream = null;
             try
             {
                 HttpWebRequest req = (HttpWebRequest)WebRequest.Create(strURL);
                 req.ContentType = "application/json";
 		        req.Timeout=5000;
-                HttpWebResponse stream_response1 = (HttpWebResponse)req.GetResponse();
-                stream_stream1 = stream_response1.GetResponseStream();
+                HttpWebResponse response = (HttpWebResponse)req.GetResponse();
+                stream = response.GetResponseStream();
                 MemoryStream ms = new MemoryStream();
-                stream_stream1.CopyTo(ms);
-                byte[] byte_array1 = ms.ToArray();
-                Int32 n32_read_bytes = byte_array1.Length;
-                string strR = (System.Text.Encoding.UTF8.GetString(byte_array1, 0, n32_read_bytes));
-                stream_stream1.Close();
+                stream.CopyTo(ms);
+                byte[] bytes = ms.ToArray();
+                string strR = System.Text.Encoding.UTF8.GetString(bytes);
+                stream.Close();
                 //高德地图{"status":"1","info":"success","location":"116.107585,40.084671"}
                 int iPos = strR.IndexOf("\"location\":\"") + 12;
                 // The +12 skips the 12 characters of "location":" itself; a missing key gives -1 +
@@ -1127,8 +1121,8 @@ namespace Tool
             catch {
                 //网络或解析出错时没有位置
                 p = null;
-                if (stream_stream1 != null)
-                    stream_stream1.Close();
+                if (stream != null)
+                    stream.Close();
             }
             return p;
         }
@@ -1182,7 +1176,7 @@ namespace Tool
                         byte[] btmp = new byte[2];
                         int begin;
                         ushort lac;
-                        string result0 = "{{\"cellId\":{0},\"locationAreaCode\":{1},\"mobileCountryCode\":{2},\"mobileNetworkCode\":{3}"+
+                        string cellFormat = "{{\"cellId\":{0},\"locationAreaCode\":{1},\"mobileCountryCode\":{2},\"mobileNetworkCode\":{3}"+
                             ",\"signalStrength\":{4}}}";
                         if (NetworkType == 1)   //GSM制式
                         {
@@ -1210,7 +1204,7 @@ namespace Tool
                                 {
                                     cellTowers += ",";
                                 }
-                                cellTowers += string.Format(result0, cid.ToString(), lac.ToString(),mobileCountryCode, mobileNetworkCode,RSS);
+                                cellTowers += string.Format(cellFormat, cid.ToString(), lac.ToString(),mobileCountryCode, mobileNetworkCode,RSS);
                             }
                         }
                         else   //CDMA制式
@@ -1244,7 +1238,7 @@ namespace Tool
                                 {
                                     cellTowers += ",";
                                 }
-                                cellTowers += string.Format(result0, cid.ToString(), lac.ToString(),mobileCountryCode, mobileNetworkCode,RSS);
+                                cellTowers += string.Format(cellFormat, cid.ToString(), lac.ToString(),mobileCountryCode, mobileNetworkCode,RSS);
                             }
                         }
                     }
@@ -1260,15 +1254,15 @@ namespace Tool
                 {
                     
                     wifiMacs = "";
-                    string result1 = "{{\"macAddress\":\"{0}\",\"signalStrength\":{1}}}";
+                    string wifiFormat = "{{\"macAddress\":\"{0}\",\"signalStrength\":{1}}}";
                     string s = WifiInfo.Substring(1);
                     byte[] bytes = ConvertHelper.HexStringToByteArray2(s);
                     int begin;
-                    int JZ = bytes[0];
+                    int wifiCount = bytes[0];
                     //先是这个字节       
                     byte[] btmp = new byte[6];
                     string mac = "";
-                    for (int i = 0; i < JZ; i++)
+                    for (int i = 0; i < wifiCount; i++)
                     {
                         // Wi-Fi records are 7 bytes after the leading count byte: 6 MAC bytes then
                         // the signal byte, so record i covers bytes[i*7+1 .. i*7+7].
@@ -1281,7 +1275,7 @@ namespace Tool
                         {
                             wifiMacs += ",";
                         }
-                        wifiMacs += string.Format(result1, mac, RSS);
+                        wifiMacs += string.Format(wifiFormat, mac, RSS);
                     }
                 }
                 result = "";
