@@ -18,7 +18,7 @@ namespace Tool
         /// of the single byte i starting from a zero register, so CRC[0] is always 0. Each entry is
         /// truncated to 16 bits before it is stored.
         /// </summary>
-        static void CreateCrcTable16(ushort seed)
+        static void CreateCrcTable16(ushort polynomial)
         {
             for (ushort i = 0; i < 256; i++)
             {
@@ -32,7 +32,7 @@ namespace Tool
                     // bits above bit 15 build up. Only the final ushort cast at the end discards
                     // them.
                     if (((tmp ^ tmp2) & 0x8000) != 0)
-                        tmp2 = (tmp2 << 1) ^ seed;
+                        tmp2 = (tmp2 << 1) ^ polynomial;
                     else
                         tmp2 = tmp2 << 1;
                     tmp = (ushort)(tmp << 1);
@@ -66,16 +66,16 @@ namespace Tool
         {
             if (iLen == 0)
                 iLen = Data.Length;
-            int ilen = iLen - 1;
-            if (ilen < 0)
+            int last = iLen - 1;
+            if (last < 0)
             {
                 return 0;
             }
-            // Starts from Data[0] so the loop only XORs the remaining ilen bytes. For example,
+            // Starts from Data[0] so the loop only XORs Data[1..last]. For example,
             // bytes 0x24 0x24 0x44 give 0x24 ^ 0x24 ^ 0x44 = 0x44.
             byte bXOR = Data[0];
 
-            for (int i = 0; i < ilen; i++)
+            for (int i = 0; i < last; i++)
             {
                 bXOR ^= Data[i + 1];
             }
@@ -453,15 +453,11 @@ namespace Tool
                     CreateCrcTable16(0x1021);
                     // The CRC covers the 36 header bytes plus the content, and the CRC bytes go
                     // directly after them.
-                    uint crclo = CRC_16(blockestr, ((uint)para.ContentLen + 36));
+                    uint blockCrc = CRC_16(blockestr, ((uint)para.ContentLen + 36));
                     ushort clen = (ushort)((uint)para.ContentLen + 36);
-                    byte crchi = 0;
-                    byte crclow = 0;
-                    crchi = (byte)(crclo >> 8);
-                    crclow = (byte)(crclo);
-                    blockestr[clen] = crchi; clen++;
+                    blockestr[clen] = (byte)(blockCrc >> 8); clen++;
                     // clen ends on the CRC low byte, so the escape loop runs to clen + 1.
-                    blockestr[clen] = crclow; //CRC校验低字节
+                    blockestr[clen] = (byte)blockCrc; //CRC校验低字节
                     para.Data[0] = 0x7E;//帧起始标志
 
                     //对数据消息内容进行转义处理
@@ -1549,16 +1545,12 @@ namespace Tool
                     }
 
                     CreateCrcTable16(0x1021);
-                    uint crclo = CRC_16(blockestr, ((uint)para.ContentLen + 36));
+                    uint blockCrc = CRC_16(blockestr, ((uint)para.ContentLen + 36));
                     ushort clen = (ushort)((uint)para.ContentLen + 36);
-                    byte crchi = 0;
-                    byte crclow = 0;
 
 
-                    crchi = (byte)(crclo >> 8);
-                    crclow = (byte)(crclo);
-                    blockestr[clen] = crchi; clen++;
-                    blockestr[clen] = crclow; //CRC校验低字节
+                    blockestr[clen] = (byte)(blockCrc >> 8); clen++;
+                    blockestr[clen] = (byte)blockCrc; //CRC校验低字节
 
 
 
