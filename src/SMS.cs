@@ -47,8 +47,7 @@ namespace Tool
             string parameters = string.Format("apikey=YOUR_API_KEY&username=YOUR_USERNAME&password=YOUR_PASSWORD&mobile={0}&content={1}", HttpUtility.UrlEncode(Mobile, gbk), HttpUtility.UrlEncode(strSMS, gbk));
 
             byte[] postData = gbk.GetBytes(parameters);
-            string url = PostRequest("https://m.5c.com.cn/api/send/?", postData);
-            return url;
+            return PostRequest("https://m.5c.com.cn/api/send/?", postData);
         }
 
         /// <summary> 
