@@ -2,7 +2,6 @@ using System;
 using System.Net;
 using System.IO;
 using System.Text;
-using System.Web;
 
 namespace Tool
 {
@@ -44,10 +43,20 @@ namespace Tool
         public static string SendSMS(string Mobile, string strSMS)
         {
             Encoding gbk = Encoding.GetEncoding("GBK");
-            string parameters = string.Format("apikey=YOUR_API_KEY&username=YOUR_USERNAME&password=YOUR_PASSWORD&mobile={0}&content={1}", HttpUtility.UrlEncode(Mobile, gbk), HttpUtility.UrlEncode(strSMS, gbk));
+            string parameters = string.Format("apikey=YOUR_API_KEY&username=YOUR_USERNAME&password=YOUR_PASSWORD&mobile={0}&content={1}", UrlEncode(Mobile, gbk), UrlEncode(strSMS, gbk));
 
             byte[] postData = gbk.GetBytes(parameters);
             return PostRequest("https://m.5c.com.cn/api/send/?", postData);
+        }
+
+        /// <summary>
+        /// 按编码进行URL编码。用System.Net的WebUtility：在Mono下System.Web的HttpUtility会换上网站配置，
+        /// 程序的appSettings随后读出为空
+        /// </summary>
+        private static string UrlEncode(string value, Encoding encoding)
+        {
+            byte[] bytes = encoding.GetBytes(value);
+            return Encoding.ASCII.GetString(WebUtility.UrlEncodeToBytes(bytes, 0, bytes.Length));
         }
 
         /// <summary> 

@@ -25,6 +25,8 @@ namespace Tool.Tests
             string code = SMS.SendSMSCheckCode("13800138000");
             Assert.Matches("^[0-9]{4}$", code);
             Assert.Contains(Outbox(), l => l.StartsWith("13800138000\t") && l.Contains("验证码:" + code) && l.EndsWith("\thttps"));
+            // Sending leaves the program's settings readable for GIS.getAddr.
+            Assert.Equal("TEST", System.Configuration.ConfigurationManager.AppSettings["RGCode"]);
         }
 
         [Fact]
