@@ -897,7 +897,7 @@ namespace Tool
             try
             {
                 //基站的数量
-                int jzgs = int.Parse(CellInfo.Substring(1, 1));
+                int cellCount = int.Parse(CellInfo.Substring(1, 1));
                 string MNC = "0";
                 // Characters 5 and 6 are the network code used to pick the MNC value sent to the
                 // service; codes not listed keep "0".
@@ -935,7 +935,7 @@ namespace Tool
                 int ss;
                 if (CellInfo[0]=='I') //SDCDMA基站
                 {
-                    for (int i = 0; i < jzgs; i++)
+                    for (int i = 0; i < cellCount; i++)
                     {
                         //每个基站的起始位置
                         int begin = i * 5;
@@ -974,7 +974,7 @@ namespace Tool
                 {
                     //GSM的制式
                     byte[] btmp2 = new byte[4];
-                    for (int i = 0; i < jzgs; i++)
+                    for (int i = 0; i < cellCount; i++)
                     {
                         //每个基站的起始位置
                         int begin = i * 7;
@@ -1151,7 +1151,7 @@ namespace Tool
                 {
                     try
                     {
-                        int JZ = int.Parse(CellInfo.Substring(1, 1));
+                        int cellCount = int.Parse(CellInfo.Substring(1, 1));
                         mobileCountryCode = CellInfo.Substring(2, 3);
                         string s;
                         int len= CellInfo.Length - 7;
@@ -1181,7 +1181,7 @@ namespace Tool
                         if (NetworkType == 1)   //GSM制式
                         {
                             ushort cid;
-                            for (int i = 0; i < JZ; i++)
+                            for (int i = 0; i < cellCount; i++)
                             {
                                 // GSM records are 5 bytes: 2-byte LAC, 2-byte cell id and 1 signal
                                 // byte, all big-endian, hence the Reverse before BitConverter on a
@@ -1220,7 +1220,7 @@ namespace Tool
                             }
                             uint cid;
                             byte[] btmp2 = new byte[4];
-                            for (int i = 0; i < JZ; i++)
+                            for (int i = 0; i < cellCount; i++)
                             {
                                 // Non-GSM records are 7 bytes: 2-byte LAC, 4-byte cell id and 1
                                 // signal byte, with the signal offset being 140 instead of 113.
